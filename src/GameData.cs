@@ -1,5 +1,8 @@
 using UnityEngine;
 
+public enum TRANSTION_TYPE { LEVEL_UP, FAILED_AND_RESTART }
+public enum GAME_LEVEL 	{ LEVEL_1, LEVEL_2 }
+
 public class GameData
 {
 	public static bool USE_DETECTOR_DEBUG_MODE = false;
