@@ -75,6 +75,8 @@ public abstract class GameTest : IDisposable
 		return path;
 	}
 
+	protected static object Detector (string field) => typeof (TakeOffDetector).GetField (field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue (Find<TakeOffDetector> ());
+
 	protected static T Find<T> () => Host.Objects.Select (o => o.GetComponent<T> ()).First (c => c != null);
 	protected static GameObject[] Named (string name) => Host.Objects.Where (o => o.activeSelf && o.name == name).ToArray ();
 	protected static string Text (string name) => Named (name).Single ().GetComponent<GUIText> ().text;

@@ -179,6 +179,7 @@ public class JobTests : GameTest
 		Assert.Equal (6f, Camera.main.transform.position.y, 1);
 		Assert.Empty (Named ("TakeOffSky"));
 		Assert.True (GameData.isGameOn);
+		Assert.Equal ("STEP_INIT", Detector ("currentDetectorStep").ToString ());
 	}
 
 	[Fact]
@@ -259,6 +260,8 @@ public class JobTests : GameTest
 		Assert.Contains ("android: UpdateScore 50", output.ToString ());
 		WaitFor (() => !GameData.isGameOn, 40);
 		Assert.Contains ("android: OnTimeOver 50", output.ToString ());
+		Run ("send CalledRestartGameFromDevice", "wait 2");
+		Assert.True (GameData.isGameOn);
 	}
 
 	class Close : System.Collections.Generic.IEqualityComparer<(float, float)>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -17,6 +16,16 @@ public class RulesTests : GameTest
 			e.AddEventHandler (null, new LevelManager.LevelAction (() => counts[name]++));
 		}
 		return counts;
+	}
+
+	// A LevelManager just restarted, with its events counted.
+	static LevelManager Restarted (out Dictionary<string, int> counts)
+	{
+		counts = CountEvents ();
+		LevelManager level = new LevelManager ();
+		level.Restart ();
+		Host.Frame ();
+		return level;
 	}
 
 	[Fact]
@@ -38,10 +47,7 @@ public class RulesTests : GameTest
 	[Fact]
 	public void EveryFifthCountAddsTimeUpToTheMaximum ()
 	{
-		var counts = CountEvents ();
-		LevelManager level = new LevelManager ();
-		level.Restart ();
-		Host.Frame ();
+		LevelManager level = Restarted (out var counts);
 		level.HittedEnemyItem ();
 		for (int i = 0; i < 4; i++) level.AddScore ();
 		level.Update ();
@@ -58,9 +64,7 @@ public class RulesTests : GameTest
 	[Fact]
 	public void FifteenthCountInLevelOneGoesToLevelTwoInsteadOfPrompting ()
 	{
-		var counts = CountEvents ();
-		LevelManager level = new LevelManager ();
-		level.Restart ();
+		LevelManager level = Restarted (out var counts);
 		for (int i = 0; i < 15; i++) level.AddScore ();
 		Assert.Equal (14, counts["OnPromptNextTile"]);
 		Assert.Equal (1, counts["OnNavigateToLevel2"]);
@@ -81,10 +85,7 @@ public class RulesTests : GameTest
 	[Fact]
 	public void TimeOverComesAtZeroAndWhenAnEnemyTakesTheLastSeconds ()
 	{
-		var counts = CountEvents ();
-		LevelManager level = new LevelManager ();
-		level.Restart ();
-		Host.Frame ();
+		LevelManager level = Restarted (out var counts);
 		int updates = 0;
 		for (; counts["OnTimeOver"] == 0 && updates < 1000; updates++) level.Update ();
 		Assert.InRange (updates, 899, 901);
@@ -156,8 +157,6 @@ public class RulesTests : GameTest
 		tile.SetActive (TileHandler.ACTIVE_TYPE_ENEMY);
 		Assert.StartsWith ("Intro_Cross_", tile.renderer.material.mainTexture.name);
 	}
-
-	static object Detector (string field) => typeof (TakeOffDetector).GetField (field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue (Find<TakeOffDetector> ());
 
 	[Fact]
 	public void DetectorWaitsForQuietAndForgetsARumbleThatStops ()
