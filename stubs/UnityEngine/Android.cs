@@ -12,7 +12,7 @@ namespace UnityEngine
 	{
 		public void Call (string methodName, params object[] args)
 		{
-			Console.WriteLine (string.Join (" ", new[] { "android:", methodName }.Concat (args.Select (a => a is Delegate ? "" : a.ToString ()).Where (a => a != ""))));
+			Console.WriteLine (string.Join (" ", new object[] { "android:", methodName }.Concat (args.Where (a => !(a is Delegate)))));
 			if (methodName == "runOnUiThread") ((AndroidJavaRunnable)args[0]) ();
 		}
 

@@ -108,7 +108,7 @@ namespace UnityEngine
 
 	public enum KeyCode { Escape }
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began }
 
 	public struct Touch
 	{

@@ -37,7 +37,6 @@ namespace UnityEngine
 		public static Vector3 operator * (Vector3 a, float d) => new Vector3 (a.x * d, a.y * d, a.z * d);
 		public static Vector3 operator * (float d, Vector3 a) => a * d;
 		public static Vector3 operator / (Vector3 a, float d) => new Vector3 (a.x / d, a.y / d, a.z / d);
-		public override string ToString () => $"({x:F2}, {y:F2}, {z:F2})";
 	}
 
 	public struct Quaternion
@@ -126,7 +125,6 @@ namespace UnityEngine
 			new Color (x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t);
 		public static Color operator * (Color c, float d) => new Color (c.r * d, c.g * d, c.b * d, c.a * d);
 		public static implicit operator Color (Color32 c) => new Color (c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
-		public override string ToString () => $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
 	}
 
 	public struct Color32
