@@ -254,7 +254,7 @@ namespace UnityEngine
 		internal override Component CloneFor (GameObject owner)
 		{
 			Renderer r = (Renderer)base.CloneFor (owner);
-			if (instanced) r.instanced = false;
+			r.instanced = false;
 			return r;
 		}
 	}

@@ -21,10 +21,10 @@ namespace UnityEngine
 				// Moves in steps of at most half the radius, so that no thin tile is passed through.
 				float radius = sphere.WorldRadius;
 				int steps = Mathf.CeilToInt (body.velocity.magnitude * dt / (radius * 0.5f)) + 1;
+				var solids = colliders.OfType<BoxCollider> ().Where (c => !c.isTrigger && c.gameObject != body.gameObject).ToList ();
 				for (int i = 0; i < steps; i++) {
 					body.position += body.velocity * (dt / steps);
-					foreach (BoxCollider box in colliders.OfType<BoxCollider> ().Where (c => !c.isTrigger && c.gameObject != body.gameObject))
-						box.PushOut (body, radius);
+					foreach (BoxCollider box in solids) box.PushOut (body, radius);
 				}
 
 				foreach (Collider trigger in colliders.Where (c => c.isTrigger && c.gameObject != body.gameObject).ToList ()) {
