@@ -28,7 +28,8 @@ public class JobTests : GameTest
 	{
 		Program.Build (false);
 		Run ("wait 3", "tilt 1 0", "wait 2");
-		Assert.Equal ((1.45f, 0.3f), (Ball.x, Ball.y), new Close ());
+		Assert.Equal (1.45f, Ball.x, 2);
+		Assert.Equal (0.3f, Ball.y, 2);
 		Run ("tilt 0 0", "keys 0 -1", "wait 2");
 		Assert.Equal (-1.45f, Ball.z, 2);
 		Run ("keys -1 0", "wait 2");
@@ -262,11 +263,5 @@ public class JobTests : GameTest
 		Assert.Contains ("android: OnTimeOver 50", output.ToString ());
 		Run ("send CalledRestartGameFromDevice", "wait 2");
 		Assert.True (GameData.isGameOn);
-	}
-
-	class Close : System.Collections.Generic.IEqualityComparer<(float, float)>
-	{
-		public bool Equals ((float, float) a, (float, float) b) => Mathf.Abs (a.Item1 - b.Item1) < 0.02f && Mathf.Abs (a.Item2 - b.Item2) < 0.02f;
-		public int GetHashCode ((float, float) a) => 0;
 	}
 }
