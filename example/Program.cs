@@ -112,7 +112,10 @@ public static class Program
 		o.AddComponent<Renderer> ().sharedMaterial = new Material { name = material };
 	}
 
-	static AudioClip Clip (string name, int seconds = 1) => AudioClip.Create (name, seconds * 8000, 1, 8000, false);
+	static AudioClip Clip (string name, int seconds = 1)
+	{
+		return AudioClip.Create (name, seconds * 8000, 1, 8000, false);
+	}
 
 	// An inactive item template, tagged as PlayerController expects.
 	static GameObject Item (string tag)
@@ -139,9 +142,20 @@ public static class Program
 		return light;
 	}
 
-	static float F (string s) => float.Parse (s, CultureInfo.InvariantCulture);
-	static string N (float f) => f.ToString ("F2", CultureInfo.InvariantCulture);
-	static string N (Vector3 v) => N (v.x) + " " + N (v.y) + " " + N (v.z);
+	static float F (string s)
+	{
+		return float.Parse (s, CultureInfo.InvariantCulture);
+	}
+
+	static string N (float f)
+	{
+		return f.ToString ("F2", CultureInfo.InvariantCulture);
+	}
+
+	static string N (Vector3 v)
+	{
+		return N (v.x) + " " + N (v.y) + " " + N (v.z);
+	}
 
 	public static void Execute (string line)
 	{
@@ -167,15 +181,15 @@ public static class Program
 		foreach (GameObject o in Host.Objects.Where (o => o.activeSelf)) {
 			Renderer r = o.renderer;
 			if (r && r.enabled)
-				Console.WriteLine ($"object {o.name} {N (o.transform.position)} scale {N (o.transform.localScale)} texture {(r.sharedMaterial?.mainTexture?.name ?? "-")}");
+				Console.WriteLine ("object " + o.name + " " + N (o.transform.position) + " scale " + N (o.transform.localScale) + " texture " + (r.sharedMaterial?.mainTexture?.name ?? "-"));
 		}
 		foreach (GameObject o in Host.Objects.Where (o => o.activeSelf)) {
 			GUIText t = o.GetComponent<GUIText> ();
-			if (t && t.enabled) Console.WriteLine ($"text {o.name} {t.text}");
+			if (t && t.enabled) Console.WriteLine ("text " + o.name + " " + t.text);
 			Light l = o.GetComponent<Light> ();
-			if (l) Console.WriteLine ($"light {o.name} {N (l.intensity)}");
+			if (l) Console.WriteLine ("light " + o.name + " " + N (l.intensity));
 		}
-		foreach (var (kind, r) in Host.Gui) Console.WriteLine ($"gui {kind} {N (r.x)} {N (r.y)} {N (r.width)} {N (r.height)}");
+		foreach (var g in Host.Gui) Console.WriteLine ("gui " + g.kind + " " + N (g.rect.x) + " " + N (g.rect.y) + " " + N (g.rect.width) + " " + N (g.rect.height));
 		Console.WriteLine ();
 	}
 }

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// One test a job of shared/JOBS.md, through the example's scene and commands.
+// One test a job, through the example's scene and commands.
 public class JobTests : GameTest
 {
 	static TileHandler[] Tiles => Host.Objects.Select (o => o.GetComponent<TileHandler> ()).Where (t => t != null && t.gameObject.activeSelf).ToArray ();

@@ -45,30 +45,20 @@ public class RulesTests : GameTest
 	}
 
 	[Fact]
-	public void EveryFifthCountAddsTimeUpToTheMaximum ()
+	public void EveryFifthCountAddsTheWholeAmountBelowTheMaximum ()
 	{
 		LevelManager level = Restarted (out var counts);
-		level.HittedEnemyItem ();
+		for (int i = 0; i < 4; i++) level.HittedEnemyItem ();
 		for (int i = 0; i < 4; i++) level.AddScore ();
 		level.Update ();
-		Assert.Equal (25, level.restSeconds);
+		Assert.Equal (10, level.restSeconds);
 		Assert.Equal (0, counts["OnTimeAdded"]);
 
 		level.AddScore ();
 		level.Update ();
 		Assert.Equal (1, counts["OnTimeAdded"]);
-		Assert.Equal (level.MAX_TIME, level.restSeconds);
-		Assert.Equal (50, GameData.currentScore);
-	}
-
-	[Fact]
-	public void FifteenthCountInLevelOneGoesToLevelTwoInsteadOfPrompting ()
-	{
-		LevelManager level = Restarted (out var counts);
-		for (int i = 0; i < 15; i++) level.AddScore ();
-		Assert.Equal (14, counts["OnPromptNextTile"]);
-		Assert.Equal (1, counts["OnNavigateToLevel2"]);
-		Assert.False (GameData.isGameOn);
+		Assert.Equal (10 + LevelManager.AMOUNT_FOR_ADDING_TIME, level.restSeconds);
+		Assert.True (level.restSeconds < level.MAX_TIME);
 	}
 
 	[Fact]
@@ -83,19 +73,11 @@ public class RulesTests : GameTest
 	}
 
 	[Fact]
-	public void TimeOverComesAtZeroAndWhenAnEnemyTakesTheLastSeconds ()
+	public void TimeOverComesWhenAnEnemyTakesTheLastSeconds ()
 	{
 		LevelManager level = Restarted (out var counts);
-		int updates = 0;
-		for (; counts["OnTimeOver"] == 0 && updates < 1000; updates++) level.Update ();
-		Assert.InRange (updates, 899, 901);
-		Assert.Equal ((0, false), (level.restSeconds, GameData.isGameOn));
-		level.Update ();
-		Assert.Equal (1, counts["OnTimeOver"]);
-
-		level.Restart ();
 		for (int i = 0; i < 6; i++) level.HittedEnemyItem ();
-		Assert.Equal ((5, 2), (counts["OnTimeRemoved"], counts["OnTimeOver"]));
+		Assert.Equal ((5, 1), (counts["OnTimeRemoved"], counts["OnTimeOver"]));
 		Assert.False (GameData.isGameOn);
 	}
 

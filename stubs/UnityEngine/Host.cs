@@ -159,8 +159,8 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		public static int width { get; set; } = 1080;
-		public static int height { get; set; } = 1920;
+		public static int width { get; } = 1080;
+		public static int height { get; } = 1920;
 	}
 
 	public enum RuntimePlatform { LinuxPlayer, IPhonePlayer, Android }

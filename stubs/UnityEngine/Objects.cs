@@ -200,9 +200,8 @@ namespace UnityEngine
 
 	public class Texture2D : Texture
 	{
-		public int width, height;
 		Color[] pixels;
-		public Texture2D (int width, int height) { this.width = width; this.height = height; }
+		public Texture2D (int width, int height) { }
 		public void SetPixels (Color[] colors) { pixels = colors; }
 		public void Apply () { }
 	}
