@@ -162,14 +162,14 @@ public class PlaySceneController : MonoBehaviour {
 		if(Time.timeScale != trgTimeScale && isSlowMotionOn){
 			float speedMultiplier = (trgTimeScale - Time.timeScale) * 0.06f;
 			
-			if (Mathf.Abs(speedMultiplier) > 0.05f) {
+			if (Mathf.Abs(speedMultiplier) < 0.05f) {
 				Time.timeScale = trgTimeScale;
 				DOTween.timeScale = trgTimeScale;
+				isSlowMotionOn = false;
 			}else{
 				float newTimeScale = Time.timeScale + speedMultiplier;
 				Time.timeScale = newTimeScale;
 				DOTween.timeScale = newTimeScale;
-				isSlowMotionOn = false;
 			}
 		}
 		
@@ -364,24 +364,24 @@ public class PlaySceneController : MonoBehaviour {
 	private void CallAndroid (string methodName, string data)
 	{
 		
-		AndroidJavaClass androidJavaClass = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject androidJavaObject = androidJavaClass.GetStatic<AndroidJavaObject> ("currentActivity");
-		androidJavaObject.Call (methodName, new System.Object[1] {data});
+		using (AndroidJavaClass androidJavaClass = new AndroidJavaClass ("com.unity3d.player.UnityPlayer"))
+		using (AndroidJavaObject androidJavaObject = androidJavaClass.GetStatic<AndroidJavaObject> ("currentActivity"))
+			androidJavaObject.Call (methodName, new System.Object[1] {data});
 		
 	}
 	
 	private void CallAndroid (string methodName, float data)
 	{
-		AndroidJavaClass androidJavaClass = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject androidJavaObject = androidJavaClass.GetStatic<AndroidJavaObject> ("currentActivity");
-		androidJavaObject.Call (methodName, new System.Object[1] {data});
+		using (AndroidJavaClass androidJavaClass = new AndroidJavaClass ("com.unity3d.player.UnityPlayer"))
+		using (AndroidJavaObject androidJavaObject = androidJavaClass.GetStatic<AndroidJavaObject> ("currentActivity"))
+			androidJavaObject.Call (methodName, new System.Object[1] {data});
 	}
 	
 	private void CallAndroid (string methodName)
 	{
-		AndroidJavaClass androidJavaClass = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject androidJavaObject = androidJavaClass.GetStatic<AndroidJavaObject> ("currentActivity");
-		androidJavaObject.Call (methodName);
+		using (AndroidJavaClass androidJavaClass = new AndroidJavaClass ("com.unity3d.player.UnityPlayer"))
+		using (AndroidJavaObject androidJavaObject = androidJavaClass.GetStatic<AndroidJavaObject> ("currentActivity"))
+			androidJavaObject.Call (methodName);
 	}
 	
 	private void CleanUpToReset(){

@@ -54,7 +54,7 @@ public class SoundManager : MonoBehaviour
 	//*** lifecycle
 	void Start()
 	{
-        currentBGIndex = Random.Range(0, TOTAL_NUM_OF_BG - 1);
+        currentBGIndex = Random.Range(0, TOTAL_NUM_OF_BG);
 		Debug.Log ("current bg index: " + currentBGIndex);
 		
 		//*** add sources 

@@ -46,7 +46,7 @@ public class TakeOffDetector : MonoBehaviour
 
 	public float[] spectrum = new float[8192];
     public const float freq = 24000;
-	private string CurrentAudioInput = "none";
+	private string CurrentAudioInput = "Built-in Microphone";
 	private float multifly = 10000;
 	private const int WINDOW_SIZE = 8192;
 
@@ -89,7 +89,7 @@ public class TakeOffDetector : MonoBehaviour
 	public void StartMic() {
 		if (!audioSauce) {
 			audioSauce = gameObject.AddComponent(typeof(AudioSource)) as AudioSource;
-			audioSauce.clip = Microphone.Start("Built-in Microphone", true, 1, 24000);
+			audioSauce.clip = Microphone.Start(CurrentAudioInput, true, 1, 24000);
 			
 			audioSauce.loop = true;
 			audioSauce.mute = true;
@@ -97,7 +97,7 @@ public class TakeOffDetector : MonoBehaviour
     }
 	
 	public void StopMic() {
-		Microphone.End(null);
+		Microphone.End(CurrentAudioInput);
 		
 		if (audioSauce) {
 			audioSauce.clip = null;
@@ -259,7 +259,7 @@ public class TakeOffDetector : MonoBehaviour
 		countDetectorTakeOff = 0;
 		
 		currentDetectorStep = Detector_Step.STEP_INIT;
-		if (GameData.USE_DETECTOR_DEBUG_MODE) {
+		if (GameData.USE_DETECTOR_DEBUG_MODE && statusText) {
 			statusText.text = "Status: init...";
 		}
 	}

@@ -177,7 +177,7 @@ public class TileHandler : MonoBehaviour {
 
 	private Texture2D GetIntroTexture(int inNum)
 	{
-		Texture2D targetTex = new Texture2D(0,0);
+		Texture2D targetTex = null;
 		
 		if (activeType == ACTIVE_TYPE_BASIC_SCORE)
 		{
@@ -192,7 +192,7 @@ public class TileHandler : MonoBehaviour {
 	
 	private Texture2D GetOutroTexture(int inNum)
 	{
-		Texture2D targetTex = new Texture2D(0,0);
+		Texture2D targetTex = null;
 		
 		if (activeType == ACTIVE_TYPE_BASIC_SCORE)
 		{

@@ -184,6 +184,17 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
+	public void DetectorDebugModeWithoutTheDetectorStillStartsTheGame ()
+	{
+		GameData.USE_DETECTOR_DEBUG_MODE = true;
+		GameData.PUSH_USE_DETECTOR_FOR_DESKTOP = false;
+		Program.Build (false);
+		Run ("wait 3");
+		Assert.True (GameData.isGameOn);
+		Assert.Equal ("900", Text ("text_leftTime"));
+	}
+
+	[Fact]
 	public void MusicMovesToTheNextTrackAndStopsAtTimeOver ()
 	{
 		Program.Build (false);
