@@ -48,13 +48,13 @@ public class CameraController : MonoBehaviour {
         float adj = 34.660004f;
 
         cameraTargetPos = Camera.main.transform.position;
-        cameraTargetPos.y = (int)GameData.current_game_level == 0 ? 154.3f : 152.51f;
+        cameraTargetPos.y = GameData.current_game_level == GAME_LEVEL.LEVEL_1 ? 154.3f : 152.51f;
         cameraTargetPos.y -= adj;
-        cameraTargetPos.z = (int)GameData.current_game_level == 0 ? -6.69f : -10f;
+        cameraTargetPos.z = GameData.current_game_level == GAME_LEVEL.LEVEL_1 ? -6.69f : -10f;
 		
 
         if (GameData.is35inchScreen) {
-            cameraTargetPos.z = (int)GameData.current_game_level == 0 ? -6.2f : -9.51f;
+            cameraTargetPos.z = GameData.current_game_level == GAME_LEVEL.LEVEL_1 ? -6.2f : -9.51f;
         }
         
         Vector3 camPosAdjForLookAt = Camera.main.transform.position;

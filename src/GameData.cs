@@ -103,7 +103,7 @@ public class GameData
 
 	public static int getNextTileNum ()
 	{
-		return (int)Mathf.Floor ((UnityEngine.Random.Range (0, totalTileNum)) % totalTileNum);
+		return UnityEngine.Random.Range (0, totalTileNum) % totalTileNum;
 	}
 
 	public static void SetGameLevel (int inLevel)

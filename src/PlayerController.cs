@@ -217,7 +217,7 @@ public class PlayerController : MonoBehaviour
 		Sleep ();
 		SetGravitiy(false);
 		
-		float initYPosition = (GameData.current_game_level == 0) ? 120.75f : 120.2f;	// make it sit at the desination level
+		float initYPosition = (GameData.current_game_level == GAME_LEVEL.LEVEL_1) ? 120.75f : 120.2f;	// make it sit at the desination level
 		initYPosition += 24.4091f;
 		initYPosition -= 23.8846f;			//	manual gap (2015-07-22)
 		

@@ -98,7 +98,7 @@ public class TileHandler : MonoBehaviour {
 				frameCounter = frameCounter + Time.deltaTime * _fps;
 				
 				int frameNum = Mathf.Min(totalFrame - 1, Mathf.RoundToInt(frameCounter));
-				mainMaterial.mainTexture = (Texture) GetIntroTexture(frameNum);
+				mainMaterial.mainTexture = GetIntroTexture(frameNum);
 			}
 		} else if (currentStatus == STATUS_OUTRO)
 		{
@@ -107,7 +107,7 @@ public class TileHandler : MonoBehaviour {
 				frameCounter = frameCounter + Time.deltaTime * _fps;
 			
 				int frameNum = Mathf.Min(totalFrame - 1, Mathf.RoundToInt(frameCounter));
-				mainMaterial.mainTexture = (Texture) GetOutroTexture(frameNum);
+				mainMaterial.mainTexture = GetOutroTexture(frameNum);
 
 				if (frameCounter >= totalFrame - 1)
 				{
@@ -130,7 +130,7 @@ public class TileHandler : MonoBehaviour {
 		currentStatus = STATUS_INTRO;
 		frameCounter = 0f;
 		totalFrame = GetTotalFrameNumForIntro();
-		gameObject.renderer.material.mainTexture = (Texture) GetIntroTexture(0);
+		gameObject.renderer.material.mainTexture = GetIntroTexture(0);
 	}
 
 	public void StartOutro( bool inPushManaually)
@@ -164,7 +164,7 @@ public class TileHandler : MonoBehaviour {
 
 		frameCounter = 0f;
 		totalFrame = GetTotalFrameNum();
-		gameObject.renderer.material.mainTexture = (Texture) GetOutroTexture(0);
+		gameObject.renderer.material.mainTexture = GetOutroTexture(0);
 	}
 	
 	public void SetInactive()
@@ -289,7 +289,7 @@ public class TileHandler : MonoBehaviour {
 
 	public void startTakeOffAni(float inTime, float inDelay)
 	{
-		float OFF_TUNING = ((int)GameData.current_game_level == 0 ? 105.5f : 104.5f) + this.GetRandomeOffsetForTile();
+		float OFF_TUNING = (GameData.current_game_level == GAME_LEVEL.LEVEL_1 ? 105.5f : 104.5f) + this.GetRandomeOffsetForTile();
 
 		OFF_TUNING = OFF_TUNING + 47f;
 		float offsetTO = 10.775402f;

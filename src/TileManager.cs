@@ -594,7 +594,7 @@ public class TileManager : MonoBehaviour {
 		int randMax = blockerArrays.Count-1;
 		// Rounds a float drawn from [0, 15] to an index. Indexes 1–14 each get a unit-wide slice,
 		// while 0 and 15 get only the half slices at the ends.
-		int cartNumRnd = (int)Mathf.RoundToInt( UnityEngine.Random.Range((float)randMin, (float)randMax) );
+		int cartNumRnd = Mathf.RoundToInt( UnityEngine.Random.Range((float)randMin, (float)randMax) );
 		int[] ele = blockerArrays[ cartNumRnd ] as int[];
 
 		// Set when any tile in the chosen pattern is the current bonus or enemy tile.
@@ -641,7 +641,7 @@ public class TileManager : MonoBehaviour {
 	/// </summary>
 	public TileHandler GetTileHandler(int inNum) {
 		GameObject tile = tiles[inNum];
-		TileHandler th = (TileHandler)tile.GetComponent<TileHandler>();
+		TileHandler th = tile.GetComponent<TileHandler>();
 		
 		return th;
 	}
