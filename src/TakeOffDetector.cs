@@ -44,7 +44,7 @@ public class TakeOffDetector : MonoBehaviour
 	private int range2_1 = 85;
 	private int range2_2 = 95;
 
-	public float[] spectrum = new float[8192];
+	public float[] spectrum = new float[WINDOW_SIZE];
     public const float freq = 24000;
 	private string CurrentAudioInput = "Built-in Microphone";
 	private float multifly = 10000;

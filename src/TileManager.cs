@@ -245,7 +245,7 @@ public class TileManager : MonoBehaviour {
 		  )  {
 			KillCurrentPrompt();
 			GameData.currentActiveTileNum = tileNum;
-			th.SetActive("ACTIVE_TYPE_BASIC_SCORE");
+			th.SetActive(TileHandler.ACTIVE_TYPE_BASIC_SCORE);
 
 			// In TimeAttackCountManager to invoke prompting sound.
 			OnPromptedTile();
@@ -261,7 +261,7 @@ public class TileManager : MonoBehaviour {
 	/// </summary>
 	public void PromptEnemyTile() {
 		TileHandler th = GetTileHandler(GameData.currentEnemyItemNum);
-		th.SetActive("ACTIVE_TYPE_ENEMY");
+		th.SetActive(TileHandler.ACTIVE_TYPE_ENEMY);
 	}
 
 	/// <summary>
@@ -291,7 +291,7 @@ public class TileManager : MonoBehaviour {
 	public void PlayOutroForBonusItem() {
 		TileHandler th = GetTileHandler(GameData.currentBonusItemNum);
 		if( th ) {
-			th.activeType = "ACTIVE_TYPE_EXTRA_BONUS";
+			th.activeType = TileHandler.ACTIVE_TYPE_EXTRA_BONUS;
 			th.StartOutro(true);
 		}
 	}
@@ -302,7 +302,7 @@ public class TileManager : MonoBehaviour {
 	public void PlayOutroForEnemyItem() {
 		TileHandler th = GetTileHandler(GameData.currentEnemyItemNum);
 		if( th ) {
-			th.SetActive("ACTIVE_TYPE_ENEMY");
+			th.SetActive(TileHandler.ACTIVE_TYPE_ENEMY);
 			th.StartOutro(true);
 		}
 	}
@@ -345,7 +345,7 @@ public class TileManager : MonoBehaviour {
 		int divNum = LevelManager.COUNT_FOR_ADDING_TIME * 5;
 
 		// initializations
-		if(GameData.currentCount<15 + divNum*1) {
+		if(GameData.currentCount<LevelManager.AMOUNT_FOR_NEXT_LEVEL + divNum*1) {
 			// Each tier lists 16 candidate patterns of tile indexes. Patterns hold one wall here
 			// and two to six in later tiers.
 			int[] elements1 = {0};
@@ -382,7 +382,7 @@ public class TileManager : MonoBehaviour {
 			blockerArrays.Add( elements16 );
 			
 			GameData.SetGameLevel(1);
-		} else if(GameData.currentCount<15 + divNum*2) {
+		} else if(GameData.currentCount<LevelManager.AMOUNT_FOR_NEXT_LEVEL + divNum*2) {
 			int[] elements1 = {0, 1};
 			int[] elements2 = {1, 2};
 			int[] elements3 = {2, 15};
@@ -418,7 +418,7 @@ public class TileManager : MonoBehaviour {
 			blockerArrays.Add( elements16 );
 
 			GameData.SetGameLevel(2);
-		} else if(GameData.currentCount<15 + divNum*3) {
+		} else if(GameData.currentCount<LevelManager.AMOUNT_FOR_NEXT_LEVEL + divNum*3) {
 			int[] elements1 = {0, 1, 19};
 			int[] elements2 = {1, 2, 21};
 			int[] elements3 = {2, 15, 22};
@@ -452,7 +452,7 @@ public class TileManager : MonoBehaviour {
 			blockerArrays.Add( elements15 );
 			blockerArrays.Add( elements16 );
 			GameData.SetGameLevel(3);
-		} else if(GameData.currentCount<15 + divNum*4) {
+		} else if(GameData.currentCount<LevelManager.AMOUNT_FOR_NEXT_LEVEL + divNum*4) {
 			int[] elements1 = {0, 1, 3};
 			int[] elements2 = {1, 2, 15};
 			int[] elements3 = {2, 15, 17};
@@ -486,7 +486,7 @@ public class TileManager : MonoBehaviour {
 			blockerArrays.Add( elements15 );
 			blockerArrays.Add( elements16 );
 			GameData.SetGameLevel(4);
-		} else if(GameData.currentCount<15 + divNum*5) {
+		} else if(GameData.currentCount<LevelManager.AMOUNT_FOR_NEXT_LEVEL + divNum*5) {
 			int[] elements1 = {0, 1, 19, 24};
 			int[] elements2 = {1, 2, 12, 22};
 			int[] elements3 = {2, 15, 18, 6};
@@ -520,7 +520,7 @@ public class TileManager : MonoBehaviour {
 			blockerArrays.Add( elements15 );
 			blockerArrays.Add( elements16 );
 			GameData.SetGameLevel(5);
-		} else if(GameData.currentCount<15 + divNum*6) {
+		} else if(GameData.currentCount<LevelManager.AMOUNT_FOR_NEXT_LEVEL + divNum*6) {
 			int[] elements1 = {0, 1, 2, 3, 4};
 			int[] elements2 = {1, 2, 4,5, 20};
 			int[] elements3 = {2, 15, 5, 17, 18};
