@@ -32,8 +32,7 @@ public class BonusItemHandler : MonoBehaviour {
 
     void LookAtCamera() {
         base.transform.LookAt(Camera.main.transform.position, Vector3.back);
-        Quaternion tmp = base.transform.rotation;
-        base.transform.rotation = tmp * Quaternion.Euler(90, 0, 0);
+        base.transform.rotation = base.transform.rotation * Quaternion.Euler(90, 0, 0);
     }
 	
 

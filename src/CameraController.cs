@@ -57,9 +57,6 @@ public class CameraController : MonoBehaviour {
             cameraTargetPos.z = GameData.current_game_level == GAME_LEVEL.LEVEL_1 ? -6.2f : -9.51f;
         }
         
-        Vector3 camPosAdjForLookAt = Camera.main.transform.position;
-        camPosAdjForLookAt.z -= 1;
-		
 
         Vector3 goRot = Vector3.zero;
 

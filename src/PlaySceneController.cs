@@ -563,25 +563,20 @@ public class PlaySceneController : MonoBehaviour {
 	
 	private void BuildWalls(){
 		float wallLenth = 2.25f;
-		Transform parent = ground.transform;
 		Vector3 posL = new Vector3(-1 * wallLenth, 0, 0);
-		Quaternion rot1 = Quaternion.identity;
-		wallLeft = Instantiate(wallPrefab, posL, rot1) as GameObject;
+		wallLeft = Instantiate(wallPrefab, posL, Quaternion.identity) as GameObject;
 		wallLeft.transform.localScale = new Vector3(1, 4, 4);
 		
 		Vector3 posR = new Vector3(wallLenth, 0, 0);
-		Quaternion rot2 = Quaternion.identity;
-		wallRight = Instantiate(wallPrefab, posR, rot2) as GameObject;
+		wallRight = Instantiate(wallPrefab, posR, Quaternion.identity) as GameObject;
 		wallRight.transform.localScale = new Vector3(1, 4, 4);
 		
 		Vector3 posT = new Vector3(0, 0, wallLenth);
-		Quaternion rot3 = Quaternion.identity;
-		wallTop = Instantiate(wallPrefab, posT, rot3) as GameObject;
+		wallTop = Instantiate(wallPrefab, posT, Quaternion.identity) as GameObject;
 		wallTop.transform.localScale = new Vector3(4, 4, 1);
 		
 		Vector3 posB = new Vector3(0, 0, -1 * wallLenth);
-		Quaternion rot4 = Quaternion.identity;
-		wallBottom = Instantiate(wallPrefab, posB, rot4) as GameObject;
+		wallBottom = Instantiate(wallPrefab, posB, Quaternion.identity) as GameObject;
 		wallBottom.transform.localScale = new Vector3(4, 3, 1);
 	}
 	
@@ -820,8 +815,6 @@ public class PlaySceneController : MonoBehaviour {
 	private void DisplayTimeAddedMsg(){
 		Vector3 pos3D = Camera.main.WorldToScreenPoint(player.transform.position);
 		
-		Vector2 pos2D = GUIUtility.ScreenToGUIPoint(new Vector2(pos3D.x, pos3D.y));
-		
 		if (GameData.isRemoteMode){
 			timeAddedMsg.gameObject.transform.position = new Vector3( pos3D.x / Screen.width, pos3D.y / Screen.height, 0);
 			timeAddedMsg.text = "+" + LevelManager.AMOUNT_FOR_ADDING_TIME.ToString() + " Time";
@@ -837,7 +830,6 @@ public class PlaySceneController : MonoBehaviour {
 	
 	private void DisplayTimeRemovedMsg(){
 		Vector3 pos3D = Camera.main.WorldToScreenPoint(player.transform.position);
-		Vector2 pos2D = GUIUtility.ScreenToGUIPoint(new Vector2(pos3D.x, pos3D.y));
 		
 		if (GameData.isRemoteMode){
 			timeAddedMsg.gameObject.transform.position = new Vector3( pos3D.x / Screen.width, pos3D.y / Screen.height, 0);
@@ -853,7 +845,6 @@ public class PlaySceneController : MonoBehaviour {
 	
 	private void DisplayScoreAddedMsg(){
 		Vector3 pos3D = Camera.main.WorldToScreenPoint(player.transform.position);
-		Vector2 pos2D = GUIUtility.ScreenToGUIPoint(new Vector2(pos3D.x, pos3D.y));
 		
 		if (GameData.isRemoteMode){
 			timeAddedMsg.gameObject.transform.position = new Vector3( pos3D.x / Screen.width, pos3D.y / Screen.height, 0);

@@ -215,9 +215,7 @@ public class TileManager : MonoBehaviour {
 	/// Returns the world-space centre of a tile; num must index a tile that still exists.
 	/// </summary>
 	public Vector3 getTilePosition(int num) {
-		Vector3 tileCenter = tiles[num].transform.position;
-
-		return tileCenter;
+		return tiles[num].transform.position;
 	}
 
 	/// <summary>
@@ -640,10 +638,7 @@ public class TileManager : MonoBehaviour {
 	/// totalTileNum-1 and name a tile that still exists.
 	/// </summary>
 	public TileHandler GetTileHandler(int inNum) {
-		GameObject tile = tiles[inNum];
-		TileHandler th = tile.GetComponent<TileHandler>();
-		
-		return th;
+		return tiles[inNum].GetComponent<TileHandler>();
 	}
 
 }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's immediate-mode GUI and its screen elements (GUI, GUIStyle, GUISkin,
-// GUIUtility, GUIText, GUITexture): only the members the game's scripts call. What OnGUI draws is
+// GUIText, GUITexture): only the members the game's scripts call. What OnGUI draws is
 // recorded in Host.Gui; a button is pressed by a host click inside it.
 namespace UnityEngine
 {
@@ -26,12 +26,6 @@ namespace UnityEngine
 			Host.Gui.Add ((kind, r));
 			return r;
 		}
-	}
-
-	public static class GUIUtility
-	{
-		// Outside OnGUI, where the game calls it, the GUI matrix is the identity.
-		public static Vector2 ScreenToGUIPoint (Vector2 screenPoint) => screenPoint;
 	}
 
 	public class GUIStyleState
