@@ -142,32 +142,32 @@ public static class Program
 		return light;
 	}
 
-	static float F (string s)
+	static float ParseFloat (string s)
 	{
 		return float.Parse (s, CultureInfo.InvariantCulture);
 	}
 
-	static string N (float f)
+	static string Format (float f)
 	{
 		return f.ToString ("F2", CultureInfo.InvariantCulture);
 	}
 
-	static string N (Vector3 v)
+	static string Format (Vector3 v)
 	{
-		return N (v.x) + " " + N (v.y) + " " + N (v.z);
+		return Format (v.x) + " " + Format (v.y) + " " + Format (v.z);
 	}
 
 	public static void Execute (string line)
 	{
-		string[] w = line.Split (' ', StringSplitOptions.RemoveEmptyEntries);
-		switch (w.FirstOrDefault ()) {
-		case "wait": Host.Run (F (w[1])); break;
-		case "tilt": Input.acceleration = new Vector3 (F (w[1]), F (w[2]), -1); break;
-		case "keys": Input.SetAxis ("Horizontal", F (w[1])); Input.SetAxis ("Vertical", F (w[2])); break;
+		string[] words = line.Split (' ', StringSplitOptions.RemoveEmptyEntries);
+		switch (words.FirstOrDefault ()) {
+		case "wait": Host.Run (ParseFloat (words[1])); break;
+		case "tilt": Input.acceleration = new Vector3 (ParseFloat (words[1]), ParseFloat (words[2]), -1); break;
+		case "keys": Input.SetAxis ("Horizontal", ParseFloat (words[1])); Input.SetAxis ("Vertical", ParseFloat (words[2])); break;
 		case "escape": Input.ReleaseKey (KeyCode.Escape); break;
-		case "click": Input.Click (F (w[1]), F (w[2])); break;
+		case "click": Input.Click (ParseFloat (words[1]), ParseFloat (words[2])); break;
 		case "mic": Microphone.UseFile (line.Substring (4).Trim ()); break;
-		case "send": playScene.SendMessage (w[1], w.Length > 2 ? string.Join (" ", w.Skip (2)) : null); break;
+		case "send": playScene.SendMessage (words[1], words.Length > 2 ? string.Join (" ", words.Skip (2)) : null); break;
 		case "look": Look (); break;
 		case null: break;
 		default: Console.WriteLine ("unknown command: " + line); break;
@@ -176,20 +176,20 @@ public static class Program
 
 	static void Look ()
 	{
-		Console.WriteLine ("time " + N (Host.time));
-		Console.WriteLine ("camera " + N (Camera.main.transform.position));
+		Console.WriteLine ("time " + Format (Host.time));
+		Console.WriteLine ("camera " + Format (Camera.main.transform.position));
 		foreach (GameObject o in Host.Objects.Where (o => o.activeSelf)) {
 			Renderer r = o.renderer;
 			if (r && r.enabled)
-				Console.WriteLine ("object " + o.name + " " + N (o.transform.position) + " scale " + N (o.transform.localScale) + " texture " + (r.sharedMaterial?.mainTexture?.name ?? "-"));
+				Console.WriteLine ("object " + o.name + " " + Format (o.transform.position) + " scale " + Format (o.transform.localScale) + " texture " + (r.sharedMaterial?.mainTexture?.name ?? "-"));
 		}
 		foreach (GameObject o in Host.Objects.Where (o => o.activeSelf)) {
 			GUIText t = o.GetComponent<GUIText> ();
 			if (t && t.enabled) Console.WriteLine ("text " + o.name + " " + t.text);
 			Light l = o.GetComponent<Light> ();
-			if (l) Console.WriteLine ("light " + o.name + " " + N (l.intensity));
+			if (l) Console.WriteLine ("light " + o.name + " " + Format (l.intensity));
 		}
-		foreach (var g in Host.Gui) Console.WriteLine ("gui " + g.kind + " " + N (g.rect.x) + " " + N (g.rect.y) + " " + N (g.rect.width) + " " + N (g.rect.height));
+		foreach (var g in Host.Gui) Console.WriteLine ("gui " + g.kind + " " + Format (g.rect.x) + " " + Format (g.rect.y) + " " + Format (g.rect.width) + " " + Format (g.rect.height));
 		Console.WriteLine ();
 	}
 }

@@ -35,7 +35,7 @@ public class LevelManager
 	public static event LevelAction OnAddEnemyItem;
 	public static event LevelAction OnAddBlockingWall;
 	public static event LevelAction OnNavigateToLevel2;
-	private float resetSecondFloat;
+	private float restSecondsFloat;
 	public int restSeconds;
 	public int restSeconds_record;
 	public float phase;
@@ -58,8 +58,8 @@ public class LevelManager
 	{
 		if (GameData.isGameOn) {
 
-			resetSecondFloat -= Time.deltaTime;
-			restSeconds = Mathf.CeilToInt (resetSecondFloat);
+			restSecondsFloat -= Time.deltaTime;
+			restSeconds = Mathf.CeilToInt (restSecondsFloat);
 			phase = (float)(COUNT_DOWN_SECONDS_START - restSeconds) / COUNT_DOWN_SECONDS_START;
 
 			if (restSeconds_record != restSeconds) {
@@ -102,7 +102,7 @@ public class LevelManager
 		GameData.currentScore = 0;
 		GameData.currentCount = 0;
 		speed = speed_basic;
-		resetSecondFloat = restSeconds = restSeconds_record = COUNT_DOWN_SECONDS_START;
+		restSecondsFloat = restSeconds = restSeconds_record = COUNT_DOWN_SECONDS_START;
 		phase = 0;
 		OnLeftTimeChanged ();
 
@@ -116,9 +116,9 @@ public class LevelManager
 
 		if (GameData.currentCount % COUNT_FOR_ADDING_TIME == 0) {
 			
-			resetSecondFloat += AMOUNT_FOR_ADDING_TIME;
-			if (resetSecondFloat > MAX_TIME)
-				resetSecondFloat = MAX_TIME;
+			restSecondsFloat += AMOUNT_FOR_ADDING_TIME;
+			if (restSecondsFloat > MAX_TIME)
+				restSecondsFloat = MAX_TIME;
 			
 			OnTimeAdded ();
 		}
@@ -168,8 +168,8 @@ public class LevelManager
 
 	public void HittedEnemyItem ()
 	{
-		resetSecondFloat -= AMOUNT_FOR_REMOVING_TIME;
-		if (resetSecondFloat <= 0) {
+		restSecondsFloat -= AMOUNT_FOR_REMOVING_TIME;
+		if (restSecondsFloat <= 0) {
 			handleTimeOver ();
 		} else {
 			OnTimeRemoved ();

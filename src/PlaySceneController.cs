@@ -181,11 +181,11 @@ public class PlaySceneController : MonoBehaviour {
 	void FixedUpdate(){
 		if (!GameData.isGameOn) { return; }
 		
-		float currentPlayerZ = player.transform.position.y;
+		float currentPlayerY = player.transform.position.y;
 		
-		if (currentPlayerZ >= 0 && currentPlayerZ < 1){
+		if (currentPlayerY >= 0 && currentPlayerY < 1){
 			// do nothing
-		}else if ( currentPlayerZ < 0.55f ){
+		}else if ( currentPlayerY < 0.55f ){
 			player.Restart();
 		}
 	}
@@ -740,8 +740,8 @@ public class PlaySceneController : MonoBehaviour {
 		int bonusTileNum = GameData.getNextTileNum();
 		TileHandler mTileHandler = tileManager.GetTileHandler(bonusTileNum);
 		
-		bool isTileForBonusOrEnemy = mTileHandler.isBlocker;
-		if (bonusTileNum != GameData.currentActiveTileNum && bonusTileNum != GameData.currentEnemyItemNum && ! isTileForBonusOrEnemy )
+		bool isBlocker = mTileHandler.isBlocker;
+		if (bonusTileNum != GameData.currentActiveTileNum && bonusTileNum != GameData.currentEnemyItemNum && ! isBlocker )
 		{
 			if (bonusItem) {
 				DestroyBonusItemImmediately();
@@ -763,8 +763,8 @@ public class PlaySceneController : MonoBehaviour {
 		int itemNum = GameData.getNextTileNum();
 		TileHandler mTileHandler = tileManager.GetTileHandler(itemNum);
 		
-		bool isTileForBonusOrEnemy = mTileHandler.isBlocker;
-		if (itemNum != GameData.currentActiveTileNum && itemNum != GameData.currentBonusItemNum && ! isTileForBonusOrEnemy )
+		bool isBlocker = mTileHandler.isBlocker;
+		if (itemNum != GameData.currentActiveTileNum && itemNum != GameData.currentBonusItemNum && ! isBlocker )
 		{
 			if (enemyItem) {
 				DestroyEnemyItemImmediately();

@@ -210,34 +210,34 @@ public class TileHandler : MonoBehaviour {
 	
 	private int GetTotalFrameNumForIntro()
 	{
-		int inc = 0;
+		int totalFrameNum = 0;
 		if (activeType == ACTIVE_TYPE_BASIC_SCORE)
 		{
-			inc = introTexturesForScore.Length;
+			totalFrameNum = introTexturesForScore.Length;
 		}else if (activeType == ACTIVE_TYPE_ENEMY)
 		{
-			inc = introTexturesForEnemy.Length;
+			totalFrameNum = introTexturesForEnemy.Length;
 		}			
 		
-		return inc;
+		return totalFrameNum;
 	}
 	
 	private int GetTotalFrameNum()
 	{
-		int inc = 0;
+		int totalFrameNum = 0;
 		
 		if (activeType == ACTIVE_TYPE_BASIC_SCORE)
 		{
-			inc = outroTexturesForScore.Length;
+			totalFrameNum = outroTexturesForScore.Length;
 		}else if (activeType == ACTIVE_TYPE_EXTRA_BONUS)
 		{
-			inc = outroTexturesForBonus.Length;
+			totalFrameNum = outroTexturesForBonus.Length;
 		}else if (activeType == ACTIVE_TYPE_ENEMY)
 		{
-			inc = outroTexturesForEnemy.Length;
+			totalFrameNum = outroTexturesForEnemy.Length;
 		}		
 		
-		return inc;
+		return totalFrameNum;
 		
 	}
 

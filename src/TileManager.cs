@@ -596,20 +596,20 @@ public class TileManager : MonoBehaviour {
 		int[] ele = blockerArrays[ cartNumRnd ] as int[];
 
 		// Set when any tile in the chosen pattern is the current bonus or enemy tile.
-		bool isAllowedToBeBlocker = false;
+		bool isOnBonusOrEnemyTile = false;
 		
 		for(int i=0; i<ele.Length; i++) {
 			TileHandler th = GetTileHandler(ele[i]);
 			int num = th.index;
 			if( num == GameData.currentBonusItemNum || num == GameData.currentEnemyItemNum ) {
-				isAllowedToBeBlocker = true;
+				isOnBonusOrEnemyTile = true;
 			}
 		}
 		
 		// Walls go up only when the pattern avoids both the bonus and the enemy tile. Otherwise
 		// AddBlockers runs again from the start, clearing walls and choosing the tier and pattern
 		// anew.
-		if(!isAllowedToBeBlocker) {
+		if(!isOnBonusOrEnemyTile) {
 			for(int i=0; i<ele.Length; i++) {
 				TileHandler th = GetTileHandler(ele[i]);
 				th.SetBlockingWall();
