@@ -2,8 +2,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// One test a job, through the example's scene and commands.
-public class JobTests : GameTest
+// One test for each thing the game does, played through the example's scene and commands.
+public class PlayTests : GameTest
 {
 	static TileHandler[] Tiles => Host.Objects.Select (o => o.GetComponent<TileHandler> ()).Where (t => t != null && t.gameObject.activeSelf).ToArray ();
 	static string Texture (Component c) => c.renderer.sharedMaterial.mainTexture.name;
